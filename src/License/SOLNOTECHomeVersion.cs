@@ -100,7 +100,7 @@ namespace SOLNOTEC.License {
 				match = Regex.Match(
 					output ?? string.Empty,
 					Regex.Escape(name) +
-						@"<a href=""#Version_(\d+)\.(\d+).*?</a> \(<a href=""#Version_(\d+)\.(\d+)\.\d+\.\d+</a>\)</strong>"
+						@"<a href=""#Version_((\d+)\.(\d+)).*?</a> \(<a href=""#Version_(\d+)\.(\d+)\.\d+\.\d+</a>\)</strong>"
 				);
 				if (match.Success) {
 					break;

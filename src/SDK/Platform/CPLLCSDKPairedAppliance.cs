@@ -49,6 +49,20 @@ namespace SOLNOTEC.SDK.Platform
 		}
 		#endregion
 
+		public CPLLCSDKPairedAppliance(CPLLCSDKPlatform owner, SOLNOTECApplianceDevice device, bool testing = false)
+			: base(owner, device.ID)
+		{
+			Device = device;
+			Appliance_set(device);
+			Base = this;
+			Entity = this;
+			isTesting = testing;
+			Settings.isTesting = testing;
+			UxCategory = DeviceUxCategory.Appliance;
+			ApplianceSDK_set(new CPLLCSDKDeviceAppliance(Base, Appliance_get()));
+			disposeWrapper = () => ApplianceSDK_get()?.Dispose();
+		}
+
         #region Overrides
         public override string ToString()
         {

@@ -50,6 +50,20 @@ namespace SOLNOTEC.SDK.Platform
 		public SOLNOTECRelayDevice Sensor { get => Sensor_get(); }
 		#endregion
 
+		public CPLLCSDKPairedBinarySensor(CPLLCSDKPlatform owner, SOLNOTECRelayDevice device, bool testing = false)
+			: base(owner, device.ID)
+		{
+			Device = device;
+			Sensor_set(device);
+			Base = this;
+			Entity = this;
+			isTesting = testing;
+			Settings.isTesting = testing;
+			UxCategory = DeviceUxCategory.Sensor;
+			SensorSDK_set(new CPLLCSDKDeviceRelay(Base, Sensor_get()));
+			disposeWrapper = () => SensorSDK_get()?.Dispose();
+		}
+
 		#region Overrides
 		public override string ToString()
 		{

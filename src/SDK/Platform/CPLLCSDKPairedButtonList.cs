@@ -37,6 +37,35 @@ namespace SOLNOTEC.SDK.Platform
 			: this(owner, device, Kernel.BUTTON_DEVICE, null, null, 10, testing, null)
 		{
 		}
+
+		/// <summary>
+		/// An empty coverType falls back to the ui and an empty textClose to the coverType, as the
+		/// button does; a null module is the button's.
+		/// </summary>
+		public CPLLCSDKPairedButtonList(CPLLCSDKPlatform owner, SOLNOTECListButtonsDevice device, string ui,
+			string coverType, string textClose, int number, bool testing, string module)
+			: base(owner, device.ID)
+		{
+			Device = device;
+			List_set(device);
+			Base = this;
+			Entity = this;
+			disposeWrapper = () => listSDK_get()?.Dispose();
+			_module = module ?? Alphanumeric.BUTTON;
+
+			isTesting = testing;
+			Settings.isTesting = testing;
+
+			UxCategory = DeviceUxCategory.Sensor;
+			Settings.ui = ui;
+			Settings.isDevice = true;
+			Settings.coverType = string.IsNullOrEmpty(coverType) ? ui : coverType;
+			Settings.textClose = string.IsNullOrEmpty(textClose) ? Settings.coverType : textClose;
+			Settings.hasActions = true;
+			Settings.hasEvents = true;
+
+			listSDK_set(new CPLLCSDKDeviceButtonList(Base, List_get(), ui, number));
+		}
 		#endregion
 
 		#region Overrides
