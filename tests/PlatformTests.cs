@@ -56,7 +56,7 @@ public class PlatformTests : IDisposable
 	{
 		Assert.Equal((19200, 8, 1, "\r"), (platform.serialBaud, platform.serialDataBits, platform.serialStopBits, platform.serialDelimiter));
 		Serial();
-		Assert.Equal("List: \"x\" is not one of step2, step3, step4".Replace("List", Alphanumeric.LIST_CONFIG_NAME), Setup("x").Errors.Single());
+		Assert.Equal($"{Alphanumeric.LIST_CONFIG_NAME}: \"x\" is not one of step2, step3, step4", Setup("x").Errors.Single());
 		// The second choice by default, and a 24th preset but no 25th.
 		Assert.Empty(Setup(null, "Kitchen=1.2.3=24", "Den=1.2.4=25").Errors);
 		Assert.Equal(new[] { "Kitchen" }, platform.PairedDevices.Values.Select(d => d.GetValue("name")));

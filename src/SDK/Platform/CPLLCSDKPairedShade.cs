@@ -45,7 +45,7 @@ namespace SOLNOTEC.SDK.Platform
 		public override void updateDevice(SOLNOTECBaseDevice device)
 		{
 			onConsole?.Invoke("Paired device " + _cover.Name + " Updating Device:");
-			Device = device;
+			base.updateDevice(device);
 			_cover = (SOLNOTECCoverDevice)device;
 		}
 
