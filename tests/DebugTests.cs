@@ -15,6 +15,7 @@ public class DebugTests
 	public void DebugSwitch_FollowsFlagFilesAndLogs()
 	{
 		var log = Path.Combine(folder, "debug.log");
+		Directory.CreateDirectory(folder);
 		File.Delete(log);
 		var console = new StringWriter();
 		var stdout = Console.Out;

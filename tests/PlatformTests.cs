@@ -119,6 +119,7 @@ public class PlatformTests : IDisposable
 	{
 		var folder = Path.Combine(Path.GetTempPath(), "SOLNOTEC");
 		var log = Path.Combine(folder, "debug.log");
+		Directory.CreateDirectory(folder);
 		File.Delete(log);
 		Serial();
 		Setup(Alphanumeric.STEP2, "Kitchen=7.8.9");
