@@ -99,6 +99,10 @@ public class PlatformTests : IDisposable
 		Assert.Equal(2, platform.PairedDevices.Count);
 		Assert.Null(platform.ApplyConfiguration(Apply.OnApply, Alphanumeric.STEPBF, null));
 		Assert.Equal(3, Setup(null, "Kitchen=1.2.3", "Den=1.2.4", "Attic=1.2.9").Errors.Count + platform.PairedDevices.Count);
+		// A changed GUID alone relinks too.
+		Setup(null, "Kitchen=1.2.7", "Den=1.2.4", "Attic=1.2.9");
+		platform.PairedDevices["1.2.7"].InvokeCommand("open");
+		Assert.Equal("@ZZZ=1,GGG=2,NNN=7,CMD=OP\r", Sent(1).Single());
 	}
 
 	[Fact]

@@ -4,7 +4,7 @@
  * and GUID strings. It then wires the shared SOLNOTECMechoShade so that its output goes to the
  * serial port and each device it reports comes back through updatePairedDevice. Incoming serial
  * text is forwarded to it. When a configuration step is applied, a signature built from the list
- * choice and the preset names decides whether a new link is needed.
+ * choice and the preset names and GUIDs decides whether a new link is needed.
  */
 using System;
 using System.Collections.Generic;
@@ -205,10 +205,10 @@ namespace SOLNOTEC.SDK.MechoShade.MNI
 				listIndex = 2;
 			}
 
-			// Only the list index and the trimmed preset names form the signature; GUIDs are not
-			// part of it. Example: index 2 with presets "Open" and "Close" and the rest empty
-			// gives "2OpenClose".
-			var config = $"{listIndex}{string.Join("", presets.Select(item => item.Key))}";
+			// The list index and the trimmed preset names and GUIDs form the signature. Example:
+			// index 2 with presets "Open" at 1.2.3 and "Close" at 1.2.4 and the rest empty gives
+			// "2Open=1.2.3;Close=1.2.4;=;" and so on.
+			var config = $"{listIndex}{string.Join("", presets.Select(item => item.Key + "=" + item.Value + ";"))}";
 
 			if (bSerial && config == _mechoConfig)
 			{
