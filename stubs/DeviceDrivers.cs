@@ -25,11 +25,11 @@ namespace Crestron.DeviceDrivers.SDK
 		public event EventHandler<Events.GenericEventArgs<string>> DataReceived;
 
 		public bool IsOpen { get; private set; }
-		public int Baud { get; private set; }
+		public long Baud { get; private set; }
 		public int DataBits { get; private set; }
 		public int StopBits { get; private set; }
 
-		public void Open(int baud, int dataBits, int stopBits)
+		public void Open(long baud, int dataBits, int stopBits)
 		{
 			Baud = baud;
 			DataBits = dataBits;

@@ -51,7 +51,7 @@ namespace SOLNOTEC.SDK.Platform
 			SetValue("guid", guid);
 		}
 
-		public int serialBaud { get; private set; }
+		public long serialBaud { get; private set; }
 		public int serialDataBits { get; private set; }
 		public int serialStopBits { get; private set; }
 		public string serialDelimiter { get; private set; }
@@ -90,7 +90,7 @@ namespace SOLNOTEC.SDK.Platform
 			RaiseDefinitionChangedEvent();
 		}
 
-		protected void establishSerial(int baud, int dataBits, int stopBits, string delimiter)
+		protected void establishSerial(long baud, int dataBits, int stopBits, string delimiter)
 		{
 			serialBaud = baud;
 			serialDataBits = dataBits;

@@ -52,8 +52,8 @@ namespace SOLNOTEC.SDK.MechoShade.MNI
 		{
 			try
 			{
-				intSerialDevice();
-				intConfigDevices();
+				initSerialDevice();
+				initConfigDevices();
 			}
 			catch (Exception ex)
 			{
@@ -90,12 +90,12 @@ namespace SOLNOTEC.SDK.MechoShade.MNI
 			_mechotron.setConsole(onConsole);
 		}
 		
-		void intSerialDevice()
+		void initSerialDevice()
 		{
-			onConsole?.Invoke("!!! intSerialDevice !!!");
+			onConsole?.Invoke("!!! initSerialDevice !!!");
 			beginPlatform();
 
-			establishSerial(19200, 8, 1, Alphanumeric.SERIAL_DELIMITER);
+			establishSerial(SOLNOTECMechoShade.cBaud, 8, 1, Alphanumeric.SERIAL_DELIMITER);
 			establishSOLNOTEC();
 
 			// The list defaults to configStep[1], which matches the fallback index 2 used when no
@@ -126,9 +126,9 @@ namespace SOLNOTEC.SDK.MechoShade.MNI
 			return string.Format(Alphanumeric.PRESET, Alphanumeric.PRESET_GUID, i);
 		}
 
-		void intConfigDevices()
+		void initConfigDevices()
 		{
-			onConsole?.Invoke("!!! intConfigDevices !!!");
+			onConsole?.Invoke("!!! initConfigDevices !!!");
 			_mechotron.onConsole = onConsole;
 			_mechotron.onException = onException;
 			_mechotron.onError = onError;
