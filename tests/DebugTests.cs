@@ -68,7 +68,7 @@ public class DebugTests
 		};
 		failing.Start();
 		Assert.False(failing.isOn);
-		Assert.Equal("SOLNOTECDebugSwitch/_TestELSE", Assert.Single(errors));
+		Assert.Equal("SOLNOTECDebugSwitch/_TestAlsoOn", Assert.Single(errors));
 		failing.Dispose();
 	}
 

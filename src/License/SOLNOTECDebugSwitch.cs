@@ -34,9 +34,8 @@ namespace SOLNOTEC.License {
 			this._Module = module;
 			this._StartOn = atStart;
 
-			// Calls the bool overload of _Initialize, so isOn starts equal to atStart and the
-			// logger starts at once when it is true.
-			this._Initialize(atStart);
+			// isOn starts equal to atStart, and the logger starts at once when it is true.
+			this._SetIsOn(atStart);
 
 			if (this.isOn) {
 				this._StartLogger();
@@ -48,22 +47,18 @@ namespace SOLNOTEC.License {
 			get { return this._Logger; }
 		} // Logger
 
-		/// <summary>
-		/// The three _Initialize overloads differ only by argument type: a logger, a bool for isOn,
-		/// and a string for driverVersion.
-		/// </summary>
-		private void _Initialize(SOLNOTECLogger value) {
+		private void _SetLogger(SOLNOTECLogger value) {
 			this._Logger = value;
-		} // Logger
+		} // _SetLogger
 
 		/// <summary>True if we think debugging is on. False is off. May use <see cref="alsoOn"/>.</summary>
 		public bool isOn {
 			get { return this._IsOn; }
 		} // isOn
 
-		private void _Initialize(Boolean value) {
+		private void _SetIsOn(Boolean value) {
 			this._IsOn = value;
-		} // IsOn
+		} // _SetIsOn
 
 		private bool _IsOn = false;
 		private SOLNOTECLogger _Logger = new SOLNOTECLogger();
@@ -82,9 +77,9 @@ namespace SOLNOTEC.License {
 			get { return this._DriverVersion; }
 		} // driverVersion
 
-		private void _Initialize(string value) {
+		private void _SetDriverVersion(string value) {
 			this._DriverVersion = value;
-		} // _Initialize
+		} // _SetDriverVersion
 
 		/// <summary>Stop watching and logging.</summary>
 		public void Dispose() {
@@ -103,10 +98,10 @@ namespace SOLNOTEC.License {
 			var name = this._Assembly.GetName().Name;
 
 			// Driver version
-			this._Initialize(SOLNOTECLicenseFiles.driverVersion(this._Assembly));
+			this._SetDriverVersion(SOLNOTECLicenseFiles.driverVersion(this._Assembly));
 			// An empty result is replaced with unknown for the console lines.
 			if (this.driverVersion == string.Empty) {
-				this._Initialize("unknown");
+				this._SetDriverVersion("unknown");
 			}
 			this.onConsole?.Invoke("SOLNOTECDebugSwitch/Start for " + name);
 
@@ -135,15 +130,15 @@ namespace SOLNOTEC.License {
 			this._Polling = new SOLNOTECPolling();
 			this._Polling.lowPriority = false;
 			this._Polling.onException = this._PollingException;
-			this._Polling.onTimedout = this._TestELSE;
+			this._Polling.onTimedout = this._TestAlsoOn;
 			this._Polling.Start(30);
 
 			// Runs one check at once so the proxy state counts before the first timer tick.
-			this._TestELSE();
+			this._TestAlsoOn();
 		} // Start
 
 		/// <summary>Proxy value changed. Note that for threading issues only single call at a time to this method.</summary>
-		private void _TestELSE() {
+		private void _TestAlsoOn() {
 			// Disposed? Don't
 			if (this._Disposed) {
 				return;
@@ -156,7 +151,7 @@ namespace SOLNOTEC.License {
 				// off.
 				test = this.alsoOn?.Invoke() ?? false;
 			} catch (Exception e) {
-				this.onException?.Invoke("SOLNOTECDebugSwitch/_TestELSE", e);
+				this.onException?.Invoke("SOLNOTECDebugSwitch/_TestAlsoOn", e);
 			} // try
 
 			// Did it change?
@@ -167,7 +162,7 @@ namespace SOLNOTEC.License {
 
 			// Changed, react to it
 			this._Changed();
-		} // _TestELSE
+		} // _TestAlsoOn
 
 		/// <summary>Shortcut for logging.</summary>
 		public void Log(string message) {
@@ -198,7 +193,7 @@ namespace SOLNOTEC.License {
 				}
 
 				CrestronConsole.PrintLine(this._Module + ": " + this.driverVersion + " debugging is " + (value ? "on" : "off"));
-				this._Initialize(value);
+				this._SetIsOn(value);
 				// The logger starts when debugging turns on but is not stopped when it turns off;
 				// only Dispose stops it. onChanged is raised after the lock is released.
 				if (value) {
