@@ -127,11 +127,11 @@ namespace SOLNOTEC.Devices {
 						continue;
 					}
 
-					var mesh = MechoNetShade.MakeID(zone, group, node);
+					var shadeID = MechoNetShade.MakeID(zone, group, node);
 					// The first entry for an address wins, and later duplicates are reported and
 					// skipped. For example, 01.02.003 parses to the same 1.2.3 as an earlier 1.2.3
 					// entry.
-					if (!unique.Add(mesh)) {
+					if (!unique.Add(shadeID)) {
 						onError?.Invoke("SOLNOTECMechoShade/Link for id=\"" + id + "\" duplicate shade address=" + zone + "." + group + "." + node);
 						continue;
 					}
@@ -141,12 +141,12 @@ namespace SOLNOTEC.Devices {
 					lock (_Shades) {
 						// A shade from an earlier Link keeps its object and only takes the new
 						// name and favorite command.
-						if (_ShadeMap.TryGetValue(mesh, out shade)) {
+						if (_ShadeMap.TryGetValue(shadeID, out shade)) {
 							shade._Initialize(id, command);
 
 						} else {
 							shade = new MechoNetShade(this, zone, group, node, id, command);
-							_ShadeMap[mesh] = shade;
+							_ShadeMap[shadeID] = shade;
 						}
 						shade.onConsole = onConsole;
 						_Shades.Add(shade);
@@ -208,7 +208,7 @@ namespace SOLNOTEC.Devices {
 		/// <summary>Event handler for received ACK.</summary>
 		public void received(string text) {
 			onConsole?.Invoke("SOLNOTECMechoShade/received from circuit=" + SOLNOTECDump.Hex("rx", text));
-		} // ack
+		} // received
 
 		/// <param name="address">"Zone.Group.Node".</param>
 		/// <returns>True if address parsed.</returns>
@@ -226,17 +226,17 @@ namespace SOLNOTEC.Devices {
 			return _ParsePart(parts[0], out zone) && _ParsePart(parts[1], out group) && _ParsePart(parts[2], out node);
 		} // ParseAddress
 
-		private static bool _ParsePart(String b, out int e) {
-			e = 0;
-			b = b.Trim();
+		private static bool _ParsePart(String part, out int value) {
+			value = 0;
+			part = part.Trim();
 			// Allows at most three digits, so 0003 fails on length although its value fits; signs
 			// and inner spaces also fail.
-			if (b.Length == 0 || b.Length > 3 || !b.All(c => char.IsDigit(c))) {
+			if (part.Length == 0 || part.Length > 3 || !part.All(c => char.IsDigit(c))) {
 				return false;
 			}
-			e = int.Parse(b);
+			value = int.Parse(part);
 			// Caps the value at cMaxPart, so 255 passes and 256 fails.
-			return e <= cMaxPart;
+			return value <= cMaxPart;
 		} // _ParsePart
 
 		/// <summary>Send a command.</summary>
