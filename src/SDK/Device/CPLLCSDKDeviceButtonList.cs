@@ -27,18 +27,18 @@ namespace SOLNOTEC.SDK.Device {
         }
 
         protected virtual CPLLCSDKExtensionUIButtonList newList(string item, int number) {
-            return new CPLLCSDKExtensionUIButtonList(eix(), eiy().coverType, 100, item, number);
+            return new CPLLCSDKExtensionUIButtonList(getEntity(), getSettings().coverType, 100, item, number);
         }
 
-        protected SOLNOTECBaseDevice bck() {
+        protected SOLNOTECBaseDevice getDevice() {
             return _device;
         }
 
-        protected DriverEntity eix() {
+        protected DriverEntity getEntity() {
             return _owner.Entity;
         }
 
-        protected CPLLCSDKSettings eiy() {
+        protected CPLLCSDKSettings getSettings() {
             return _owner.Settings;
         }
 

@@ -20,8 +20,8 @@ namespace SOLNOTEC.SDK.Device {
         /// return empty or do nothing.
         /// </summary>
         protected override CPLLCSDKExtensionUIButtonList newList(string item, int number) {
-            onConsole?.Invoke($"SOLNOTEC.SDK.Device.Joins[{bck().Name}].register({item},{number})");
-            return new CPLLCSDKExtensionUIListInterlock(eix(), eiy().coverType, 100, item, number);
+            onConsole?.Invoke($"SOLNOTEC.SDK.Device.Joins[{getDevice().Name}].register({item},{number})");
+            return new CPLLCSDKExtensionUIListInterlock(getEntity(), getSettings().coverType, 100, item, number);
         }
 
         #endregion constructor
@@ -37,7 +37,7 @@ namespace SOLNOTEC.SDK.Device {
         public void setMode(string mode) {
             // Logs before the list is checked, so a missing interlocked list still leaves this log
             // line.
-            onConsole?.Invoke($"SOLNOTEC.SDK.Device.Joins[{bck().Name}].setMode({mode}");
+            onConsole?.Invoke($"SOLNOTEC.SDK.Device.Joins[{getDevice().Name}].setMode({mode}");
             (_list as CPLLCSDKExtensionUIListInterlock)?.setMode(mode);
         }
     }
