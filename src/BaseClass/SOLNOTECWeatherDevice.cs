@@ -111,10 +111,7 @@ namespace SOLNOTEC.BaseClass {
 			get { return this._uv; }
 			set { this._uv = value; }
 		}
-		/// <summary>
-		/// The float literal widens to the double 0.0, so this default matches the other readings.
-		/// </summary>
-		private double _uv = 0.0f;
+		private double _uv = 0.0;
 
 		/// <summary>True if there's a sensor for solar radiation.</summary>
 		public bool hasSolarRadiation {
